@@ -12,6 +12,65 @@ namespace CDMR_NEU_Kommunikation
 {
     public partial class Form1 : Form
     {
+        // Number of ';'-ended fields in a parameter package; field 10 is the code, 70 the serial number.
+        private const int PARAMETER_MAX = 71;
+        // Texts of cb_messung's two items (Dreieck first, then Stern).
+        private const string Stern = "4-wire";
+        private const string Dreieck = "3-wire";
+        // The startup file with the standard parameters, next to the executable.
+        private const string Startup = "Standardparameter.txt";
+
+        private string[] Parameter = new string[PARAMETER_MAX];
+        private string Parameter_Package = "";
+        private string Parameter_Package_NoCode = "";
+        private string Parameter_Verfiy = "";
+        private string[] Par_err;
+        private string Serial_Number;
+        private string[] Ereignisse = new string[100];
+        private bool Parameter_Loaded = false;
+        private bool Ereignisspeicher_Loaded = false;
+        private bool PARAMETER_FLAG = false;
+        private bool HISTORY_FLAG = false;
+        private bool verify = false;
+        private int reset_array = 1;
+        private bool block_insert_event = false;
+        // true until the port object is made in InitSchnittstelle
+        private bool boot = true;
+        private bool port_changed = false;
+        private SerialPort Schnittstelle;
+        private Form1 Hauptform;
+        // Folder for saved PDFs; empty means the user's Documents folder.
+        private string Speicherpfad = "";
+        // Wiring type last applied by cb_messung_SelectedIndexChanged.
+        private string SternDreieck = "";
+
+        public Form1()
+        {
+            InitializeComponent();
+            Hauptform = this;
+            InsertStandardParameter();
+            parametrierungToolStripMenuItem.PerformClick();
+        }
+
+        private void AddCOMPORTS()
+        {
+            // One item per port of the system; the chosen name becomes the text of the COM menu.
+            foreach (string port in SerialPort.GetPortNames())
+            {
+                comportToolStripMenuItem.DropDownItems.Add(port, null, (s, args) =>
+                {
+                    comportToolStripMenuItem.Text = port;
+                    port_changed = true;
+                });
+            }
+        }
+
+        private void panel1_MouseWheel(object sender, MouseEventArgs e)
+        {
+            // Lays the scrolling panel out again, which updates its scroll bar and position.
+            panel1.PerformLayout();
+        }
+
         private void druckenEreignisspeicherToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (Ereignisspeicher_Loaded)

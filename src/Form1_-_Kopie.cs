@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.IO;
 using PdfSharp.Pdf;
 using PdfSharp.Drawing;
-using PdfSharp.Drawing.Layout;
 
 namespace CDMR_NEU_Kommunikation
 {

@@ -489,6 +489,7 @@ namespace CDMR_NEU_Kommunikation
                 cb_nennspannung.Items[1] = "230V";
                 SternDreieck = Stern;
                 cb_inselnetz_aussenleiter.Enabled = true;
+                InsertParameterIntoForm_Stern();
 
             }
             else if (cb_messung.Text == Dreieck & cb_messung.Text != SternDreieck)
@@ -497,6 +498,7 @@ namespace CDMR_NEU_Kommunikation
                 cb_nennspannung.Items[1] = "400V";
                 SternDreieck = Dreieck;
                 cb_inselnetz_aussenleiter.Enabled = false;
+                InsertParameterIntoForm_Dreieck();
                 // Changing SelectedIndex raises cb_inselnetz_aussenleiter_SelectedIndexChanged.
                 // That handler then sees delta in cb_messung, so its star-only branch does not
                 // run.

@@ -58,10 +58,6 @@ namespace CDMR_NEU_Kommunikation
 
         public void Open()
         {
-            if (stream != null)
-            {
-                throw new InvalidOperationException("The port is already open.");
-            }
             stream = new FileStream(PortName, FileMode.Open, FileAccess.ReadWrite);
             new Thread(Read) { IsBackground = true }.Start(stream);
         }

@@ -14,8 +14,7 @@ namespace Tests
         [Fact]
         public void StartShowsTheStartupFileInTheParameterPanel()
         {
-            Form1 form = Ui.Open();
-            try
+            Ui.With(form =>
             {
                 Assert.True(Ui.Get<bool>(form, "Parameter_Loaded"));
                 Assert.True(Ui.Get<Panel>(form, "panel1").Visible);
@@ -25,11 +24,7 @@ namespace Tests
                 Assert.Equal(253m, Ui.Get<NumericUpDown>(form, "num_up_wert").Value);
                 Assert.Equal(47m, Ui.Get<NumericUpDown>(form, "num_fmm_wert").Value);
                 Assert.Equal("000000", Ui.Get<string[]>(form, "Parameter")[70]);
-            }
-            finally
-            {
-                form.Close();
-            }
+            });
         }
 
         [Fact]
@@ -39,11 +34,12 @@ namespace Tests
             File.Move(startup, startup + ".away");
             try
             {
-                Form1 form = Ui.Open();
-                Assert.False(Ui.Get<bool>(form, "Parameter_Loaded"));
-                Assert.Equal("OFF", Ui.Get<ComboBox>(form, "cb_up").Text);
-                Assert.Equal("0000", Ui.Get<TextBox>(form, "Code").Text);
-                form.Close();
+                Ui.With(form =>
+                {
+                    Assert.False(Ui.Get<bool>(form, "Parameter_Loaded"));
+                    Assert.Equal("OFF", Ui.Get<ComboBox>(form, "cb_up").Text);
+                    Assert.Equal("0000", Ui.Get<TextBox>(form, "Code").Text);
+                });
             }
             finally
             {
@@ -54,8 +50,7 @@ namespace Tests
         [Fact]
         public void MeasurementTypeConvertsNominalVoltagesAndThresholds()
         {
-            Form1 form = Ui.Open();
-            try
+            Ui.With(form =>
             {
                 ComboBox messung = Ui.Get<ComboBox>(form, "cb_messung");
                 ComboBox nennspannung = Ui.Get<ComboBox>(form, "cb_nennspannung");
@@ -75,18 +70,13 @@ namespace Tests
                 Assert.True(inselnetz.Enabled);
                 Assert.InRange(up.Value, 252.95m, 253.05m);
                 Assert.InRange(um.Value, 1.95m, 2.05m);
-            }
-            finally
-            {
-                form.Close();
-            }
+            });
         }
 
         [Fact]
         public void IsolatedNetworkSetsTheSecondStagesFromTheFirst()
         {
-            Form1 form = Ui.Open();
-            try
+            Ui.With(form =>
             {
                 ComboBox inselnetz = Ui.Get<ComboBox>(form, "cb_inselnetz_aussenleiter");
                 NumericUpDown up = Ui.Get<NumericUpDown>(form, "num_up_wert");
@@ -105,27 +95,18 @@ namespace Tests
                 Assert.Equal(up.Value, upp.Value);
                 Assert.Equal(2m, ummHysterese.Value);
                 Assert.Equal("OFF", Ui.Get<ComboBox>(form, "cb_upp").Text);
-            }
-            finally
-            {
-                form.Close();
-            }
+            });
         }
 
         [Fact]
         public void DfdtTimeIsHeldAtOne()
         {
-            Form1 form = Ui.Open();
-            try
+            Ui.With(form =>
             {
                 NumericUpDown dt = Ui.Get<NumericUpDown>(form, "num_dfdt_dtwert");
                 dt.Value = 5;
                 Assert.Equal(1m, dt.Value);
-            }
-            finally
-            {
-                form.Close();
-            }
+            });
         }
     }
 }

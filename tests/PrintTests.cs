@@ -25,8 +25,7 @@ namespace Tests
         public void PrintSavesTheParameterProtocol()
         {
             string path = NewPath("Parameterisation-test.pdf");
-            Form1 form = Ui.Open();
-            try
+            Ui.With(form =>
             {
                 using (Dialogs dialogs = new Dialogs(path))
                 {
@@ -42,18 +41,13 @@ namespace Tests
                 Assert.Contains("000000", lines.Single(line => line.Contains("Serialnumber:")));
                 Assert.Contains("4-wire", lines.Single(line => line.Contains("Mains")));
                 Assert.Contains("ENGLISH", lines.Single(line => line.Contains("Language")));
-            }
-            finally
-            {
-                form.Close();
-            }
+            });
         }
 
         [Fact]
         public void PrintWithoutParametersSavesNothing()
         {
-            Form1 form = Ui.Open();
-            try
+            Ui.With(form =>
             {
                 Ui.Set(form, "Parameter_Loaded", false);
                 using (Dialogs dialogs = new Dialogs(null))
@@ -62,11 +56,7 @@ namespace Tests
                     Assert.Equal(new[] { "No parameter loaded!" }, dialogs.Messages);
                     Assert.Equal(0, dialogs.SaveDialogs);
                 }
-            }
-            finally
-            {
-                form.Close();
-            }
+            });
         }
 
         [Fact]
@@ -75,8 +65,7 @@ namespace Tests
             string path = NewPath("Eventlog-test.pdf");
             using (Relay relay = new Relay(45))
             {
-                Form1 form = Ui.Open();
-                try
+                Ui.With(form =>
                 {
                     Ui.Choose(form, relay.Port);
                     Ui.Transfer(form, "ereignisspeicherEmpfangenToolStripMenuItem");
@@ -92,11 +81,7 @@ namespace Tests
                     Assert.Contains("000000", pages[0].Split('\n').Single(line => line.Contains("Serialnumber:")));
                     Assert.Contains("Event 100: 00.00.2000 00:00:00", pages[1]);
                     Assert.Contains("Page 2", pages[1]);
-                }
-                finally
-                {
-                    form.Close();
-                }
+                });
             }
         }
     }

@@ -20,8 +20,7 @@ namespace Tests
         {
             using (Relay relay = new Relay(40))
             {
-                Form1 form = Ui.Open();
-                try
+                Ui.With(form =>
                 {
                     Ui.Choose(form, relay.Port);
                     Ui.Transfer(form, "parameterEmpfangenToolStripMenuItem");
@@ -32,11 +31,7 @@ namespace Tests
                     Assert.Equal("N.C.", Ui.Get<ComboBox>(form, "cb_rueckmeldekontakte").Text);
                     Assert.Equal("Trip", Ui.Get<ComboBox>(form, "cb_blockade").Text);
                     Assert.Equal("12345678", Ui.Get<string>(form, "Serial_Number"));
-                }
-                finally
-                {
-                    form.Close();
-                }
+                });
             }
         }
 
@@ -45,8 +40,7 @@ namespace Tests
         {
             using (Relay relay = new Relay(41))
             {
-                Form1 form = Ui.Open();
-                try
+                Ui.With(form =>
                 {
                     NumericUpDown up = Ui.Get<NumericUpDown>(form, "num_up_wert");
                     Ui.Choose(form, relay.Port);
@@ -59,11 +53,7 @@ namespace Tests
                     up.Value = 200m;
                     Ui.Transfer(form, "parameterEmpfangenToolStripMenuItem");
                     Assert.Equal(260.5m, up.Value);
-                }
-                finally
-                {
-                    form.Close();
-                }
+                });
             }
         }
 
@@ -72,8 +62,7 @@ namespace Tests
         {
             using (Relay relay = new Relay(42, "1234"))
             {
-                Form1 form = Ui.Open();
-                try
+                Ui.With(form =>
                 {
                     NumericUpDown up = Ui.Get<NumericUpDown>(form, "num_up_wert");
                     Ui.Choose(form, relay.Port);
@@ -88,11 +77,7 @@ namespace Tests
 
                     Ui.Transfer(form, "parameterEmpfangenToolStripMenuItem");
                     Assert.Equal(255.3m, up.Value);
-                }
-                finally
-                {
-                    form.Close();
-                }
+                });
             }
         }
 
@@ -101,8 +86,7 @@ namespace Tests
         {
             using (Relay relay = new Relay(43))
             {
-                Form1 form = Ui.Open();
-                try
+                Ui.With(form =>
                 {
                     Ui.Choose(form, relay.Port);
                     Ui.Transfer(form, "ereignisspeicherEmpfangenToolStripMenuItem");
@@ -116,11 +100,7 @@ namespace Tests
                     Assert.Equal("Event 006: 16.03.2023 08:05:00  Unknown Event No. 99", list.Items[5]);
                     Assert.Equal("Event 007: 00.00.2000 00:00:00  Unused Entry", list.Items[6]);
                     Assert.Equal(Color.Green, PortColour(form));
-                }
-                finally
-                {
-                    form.Close();
-                }
+                });
             }
         }
 
@@ -130,8 +110,7 @@ namespace Tests
             using (Relay relay = new Relay(44, device: false))
             using (FileStream device = new FileStream(relay.DeviceEnd, FileMode.Open, FileAccess.Read))
             {
-                Form1 form = Ui.Open();
-                try
+                Ui.With(form =>
                 {
                     Ui.Choose(form, relay.Port);
                     Ui.Transfer(form, "parameterEmpfangenToolStripMenuItem");
@@ -148,11 +127,7 @@ namespace Tests
                     reading.Start();
                     Assert.True(reading.Join(3000));
                     Assert.Equal("P\rU\r", System.Text.Encoding.ASCII.GetString(sent));
-                }
-                finally
-                {
-                    form.Close();
-                }
+                });
             }
         }
     }

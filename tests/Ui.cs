@@ -27,13 +27,27 @@ namespace Tests
             setup.ApplicationBase = domain.BaseDirectory.TrimEnd('/') + "/";
         }
 
-        public static Form1 Open()
+        private static Form1 Open()
         {
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             Form1 form = new Form1();
             form.Show();
             Pump(() => false, 300);
             return form;
+        }
+
+        /// <summary>Opens a Form1 as Program does, uses it, and closes it, which releases its port.</summary>
+        public static void With(Action<Form1> use)
+        {
+            Form1 form = Open();
+            try
+            {
+                use(form);
+            }
+            finally
+            {
+                form.Close();
+            }
         }
 
         public static T Get<T>(object owner, string name)

@@ -370,10 +370,9 @@ namespace CDMR_NEU_Kommunikation
                 cb_messung.SelectedIndex = 0; // dreieck
             }
 
-            // Each numeric load divides by 100 and assigns Value directly, so a received value
-            // outside a control's range throws. Only the frequency trip and release times are
-            // clamped.
-            num_sperrzeit.Value = System.Convert.ToDecimal(Parameter[1]) / 100;
+            // Each numeric load divides by 100 and goes through SafeSetParValue, so a received
+            // value outside a control's range is pinned to its limit.
+            SafeSetParValue(num_sperrzeit, System.Convert.ToDecimal(Parameter[1]) / 100);
 
             // This mapping is not in order: 0 (OFF) selects index 2, 1 (N.C.) selects index 0, and
             // 2 (N.O.) selects index 1.
@@ -474,10 +473,10 @@ namespace CDMR_NEU_Kommunikation
                 cb_up.SelectedIndex = 0;
             }
 
-            num_up_wert.Value = System.Convert.ToDecimal(Parameter[16]) / 100;
-            num_up_hysterese.Value = System.Convert.ToDecimal(Parameter[17]) / 100;
-            num_up_ausloesung.Value = System.Convert.ToDecimal(Parameter[18]) / 100;
-            num_up_rueckfall.Value = System.Convert.ToDecimal(Parameter[19]) / 100;
+            SafeSetParValue(num_up_wert, System.Convert.ToDecimal(Parameter[16]) / 100);
+            SafeSetParValue(num_up_hysterese, System.Convert.ToDecimal(Parameter[17]) / 100);
+            SafeSetParValue(num_up_ausloesung, System.Convert.ToDecimal(Parameter[18]) / 100);
+            SafeSetParValue(num_up_rueckfall, System.Convert.ToDecimal(Parameter[19]) / 100);
 
             if (Parameter[20] == "0")
             {
@@ -488,10 +487,10 @@ namespace CDMR_NEU_Kommunikation
                 cb_upp.SelectedIndex = 0;
             }
 
-            num_upp_wert.Value = System.Convert.ToDecimal(Parameter[21]) / 100;
-            num_upp_hysterese.Value = System.Convert.ToDecimal(Parameter[22]) / 100;
-            num_upp_ausloesung.Value = System.Convert.ToDecimal(Parameter[23]) / 100;
-            num_upp_rueckfall.Value = System.Convert.ToDecimal(Parameter[24]) / 100;
+            SafeSetParValue(num_upp_wert, System.Convert.ToDecimal(Parameter[21]) / 100);
+            SafeSetParValue(num_upp_hysterese, System.Convert.ToDecimal(Parameter[22]) / 100);
+            SafeSetParValue(num_upp_ausloesung, System.Convert.ToDecimal(Parameter[23]) / 100);
+            SafeSetParValue(num_upp_rueckfall, System.Convert.ToDecimal(Parameter[24]) / 100);
 
             if (Parameter[25] == "0")
             {
@@ -502,10 +501,10 @@ namespace CDMR_NEU_Kommunikation
                 cb_um.SelectedIndex = 0;
             }
 
-            num_um_wert.Value = System.Convert.ToDecimal(Parameter[26]) / 100;
-            num_um_hysterese.Value = System.Convert.ToDecimal(Parameter[27]) / 100;
-            num_um_ausloesung.Value = System.Convert.ToDecimal(Parameter[28]) / 100;
-            num_um_rueckfall.Value = System.Convert.ToDecimal(Parameter[29]) / 100;
+            SafeSetParValue(num_um_wert, System.Convert.ToDecimal(Parameter[26]) / 100);
+            SafeSetParValue(num_um_hysterese, System.Convert.ToDecimal(Parameter[27]) / 100);
+            SafeSetParValue(num_um_ausloesung, System.Convert.ToDecimal(Parameter[28]) / 100);
+            SafeSetParValue(num_um_rueckfall, System.Convert.ToDecimal(Parameter[29]) / 100);
 
             if (Parameter[30] == "0")
             {
@@ -516,10 +515,10 @@ namespace CDMR_NEU_Kommunikation
                 cb_umm.SelectedIndex = 0;
             }
 
-            num_umm_wert.Value = System.Convert.ToDecimal(Parameter[31]) / 100;
-            num_umm_hysterese.Value = System.Convert.ToDecimal(Parameter[32]) / 100;
-            num_umm_ausloesung.Value = System.Convert.ToDecimal(Parameter[33]) / 100;
-            num_umm_rueckfall.Value = System.Convert.ToDecimal(Parameter[34]) / 100;
+            SafeSetParValue(num_umm_wert, System.Convert.ToDecimal(Parameter[31]) / 100);
+            SafeSetParValue(num_umm_hysterese, System.Convert.ToDecimal(Parameter[32]) / 100);
+            SafeSetParValue(num_umm_ausloesung, System.Convert.ToDecimal(Parameter[33]) / 100);
+            SafeSetParValue(num_umm_rueckfall, System.Convert.ToDecimal(Parameter[34]) / 100);
 
             if (Parameter[35] == "0")
             {
@@ -530,10 +529,10 @@ namespace CDMR_NEU_Kommunikation
                 cb_up10.SelectedIndex = 0;
             }
 
-            num_up10_wert.Value = System.Convert.ToDecimal(Parameter[36]) / 100;
-            num_up10_hysterese.Value = System.Convert.ToDecimal(Parameter[37]) / 100;
-            num_up10_ausloesung.Value = System.Convert.ToDecimal(Parameter[38]) / 100;
-            num_up10_rueckfall.Value = System.Convert.ToDecimal(Parameter[39]) / 100;
+            SafeSetParValue(num_up10_wert, System.Convert.ToDecimal(Parameter[36]) / 100);
+            SafeSetParValue(num_up10_hysterese, System.Convert.ToDecimal(Parameter[37]) / 100);
+            SafeSetParValue(num_up10_ausloesung, System.Convert.ToDecimal(Parameter[38]) / 100);
+            SafeSetParValue(num_up10_rueckfall, System.Convert.ToDecimal(Parameter[39]) / 100);
 
 
             if (Parameter[40] == "0")
@@ -545,10 +544,10 @@ namespace CDMR_NEU_Kommunikation
                 cb_fp.SelectedIndex = 0;
             }
 
-            num_fp_wert.Value = System.Convert.ToDecimal(Parameter[41]) / 100;
-            num_fp_hysterese.Value = System.Convert.ToDecimal(Parameter[42]) / 100;
-            // Only these frequency time fields are clamped, so a received value beyond the
-            // control's limits is pinned to the limit instead of aborting the load.
+            SafeSetParValue(num_fp_wert, System.Convert.ToDecimal(Parameter[41]) / 100);
+            SafeSetParValue(num_fp_hysterese, System.Convert.ToDecimal(Parameter[42]) / 100);
+            // A received value beyond the control's limits is pinned to the limit instead of
+            // aborting the load.
             SafeSetParValue(num_fp_ausloesung, System.Convert.ToDecimal(Parameter[43]) / 100);
             SafeSetParValue(num_fp_rueckfall, System.Convert.ToDecimal(Parameter[44]) / 100);
 
@@ -561,8 +560,8 @@ namespace CDMR_NEU_Kommunikation
                 cb_fpp.SelectedIndex = 0;
             }
 
-            num_fpp_wert.Value = System.Convert.ToDecimal(Parameter[46]) / 100;
-            num_fpp_hysterese.Value = System.Convert.ToDecimal(Parameter[47]) / 100;
+            SafeSetParValue(num_fpp_wert, System.Convert.ToDecimal(Parameter[46]) / 100);
+            SafeSetParValue(num_fpp_hysterese, System.Convert.ToDecimal(Parameter[47]) / 100);
             SafeSetParValue(num_fpp_ausloesung, System.Convert.ToDecimal(Parameter[48]) / 100);
             SafeSetParValue(num_fpp_rueckfall, System.Convert.ToDecimal(Parameter[49]) / 100);
 
@@ -576,8 +575,8 @@ namespace CDMR_NEU_Kommunikation
                 cb_fm.SelectedIndex = 0;
             }
 
-            num_fm_wert.Value = System.Convert.ToDecimal(Parameter[51]) / 100;
-            num_fm_hysterese.Value = System.Convert.ToDecimal(Parameter[52]) / 100;
+            SafeSetParValue(num_fm_wert, System.Convert.ToDecimal(Parameter[51]) / 100);
+            SafeSetParValue(num_fm_hysterese, System.Convert.ToDecimal(Parameter[52]) / 100);
             SafeSetParValue(num_fm_ausloesung, System.Convert.ToDecimal(Parameter[53]) / 100);
             SafeSetParValue(num_fm_rueckfall, System.Convert.ToDecimal(Parameter[54]) / 100);
 
@@ -591,8 +590,8 @@ namespace CDMR_NEU_Kommunikation
                 cb_fmm.SelectedIndex = 0;
             }
 
-            num_fmm_wert.Value = System.Convert.ToDecimal(Parameter[56]) / 100;
-            num_fmm_hysterese.Value = System.Convert.ToDecimal(Parameter[57]) / 100;
+            SafeSetParValue(num_fmm_wert, System.Convert.ToDecimal(Parameter[56]) / 100);
+            SafeSetParValue(num_fmm_hysterese, System.Convert.ToDecimal(Parameter[57]) / 100);
             SafeSetParValue(num_fmm_ausloesung, System.Convert.ToDecimal(Parameter[58]) / 100);
             SafeSetParValue(num_fmm_rueckfall, System.Convert.ToDecimal(Parameter[59]) / 100);
 
@@ -606,10 +605,10 @@ namespace CDMR_NEU_Kommunikation
                 cb_dfdt.SelectedIndex = 0;
             }
 
-            num_dfdt_dfwert.Value = System.Convert.ToDecimal(Parameter[61]) / 100;
-            num_dfdt_dtwert.Value = System.Convert.ToDecimal(Parameter[62]) / 100;
-            num_dfdt_ausloesung.Value = System.Convert.ToDecimal(Parameter[63]) / 100;
-            num_dfdt_rueckfall.Value = System.Convert.ToDecimal(Parameter[64]) / 100;
+            SafeSetParValue(num_dfdt_dfwert, System.Convert.ToDecimal(Parameter[61]) / 100);
+            SafeSetParValue(num_dfdt_dtwert, System.Convert.ToDecimal(Parameter[62]) / 100);
+            SafeSetParValue(num_dfdt_ausloesung, System.Convert.ToDecimal(Parameter[63]) / 100);
+            SafeSetParValue(num_dfdt_rueckfall, System.Convert.ToDecimal(Parameter[64]) / 100);
 
 
             if (Parameter[65] == "0")
@@ -621,7 +620,7 @@ namespace CDMR_NEU_Kommunikation
                 cb_vk.SelectedIndex = 0;
             }
 
-            num_vk_wert.Value = System.Convert.ToDecimal(Parameter[66]) / 100;
+            SafeSetParValue(num_vk_wert, System.Convert.ToDecimal(Parameter[66]) / 100);
 
 
             if (Parameter[67] == "0")
@@ -636,12 +635,12 @@ namespace CDMR_NEU_Kommunikation
                 }
             }
 
-            num_vk_blockade.Value = System.Convert.ToDecimal(Parameter[68]) / 100;
-            num_vk_puls.Value = System.Convert.ToDecimal(Parameter[69]) / 100;
+            SafeSetParValue(num_vk_blockade, System.Convert.ToDecimal(Parameter[68]) / 100);
+            SafeSetParValue(num_vk_puls, System.Convert.ToDecimal(Parameter[69]) / 100);
 
             // Cleared only after every control has been set. An exception earlier in the method
-            // leaves it true, and from then on CopyParameterFromForm and the converters do
-            // nothing.
+            // (a field that is no number) leaves it true, and from then on CopyParameterFromForm
+            // and the converters do nothing.
             block_insert_event = false;
 
             //launch green/red button ("Connect")

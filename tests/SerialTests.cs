@@ -18,7 +18,8 @@ namespace Tests
         [Fact]
         public void ReceiveParametersShowsTheRelaysValues()
         {
-            using (Relay relay = new Relay(40))
+            // The relay's U10> delay of 610 s lies beyond the form's 600 s.
+            using (Relay relay = new Relay(40, 38, "61000"))
             {
                 Ui.With(form =>
                 {
@@ -31,6 +32,9 @@ namespace Tests
                     Assert.Equal("N.C.", Ui.Get<ComboBox>(form, "cb_rueckmeldekontakte").Text);
                     Assert.Equal("Trip", Ui.Get<ComboBox>(form, "cb_blockade").Text);
                     Assert.Equal("12345678", Ui.Get<string>(form, "Serial_Number"));
+
+                    Ui.Get<ComboBox>(form, "cb_messung").SelectedIndex = 0;
+                    Assert.InRange(Ui.Get<NumericUpDown>(form, "num_up_wert").Value, 442.1m, 442.3m);
                 });
             }
         }
@@ -60,7 +64,7 @@ namespace Tests
         [Fact]
         public void WrongCodeAgainstTheCodeLockIsRefused()
         {
-            using (Relay relay = new Relay(42, "1234"))
+            using (Relay relay = new Relay(42, 10, "1234"))
             {
                 Ui.With(form =>
                 {

@@ -157,7 +157,8 @@ namespace Tests
 
     /// <summary>
     /// A pseudo-terminal pair from socat, its program end linked as /dev/ttyUSB&lt;n&gt;, and the
-    /// stand-in relay on the other end unless there is to be none.
+    /// stand-in relay on the other end unless there is to be none; its package has value in the
+    /// given field (10 is the code).
     /// </summary>
     internal sealed class Relay : IDisposable
     {
@@ -165,7 +166,7 @@ namespace Tests
         public readonly string DeviceEnd;
         private readonly List<Process> processes = new List<Process>();
 
-        public Relay(int n, string code = "0000", bool device = true)
+        public Relay(int n, int field = 10, string value = "0000", bool device = true)
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             Port = "/dev/ttyUSB" + n;
@@ -176,7 +177,7 @@ namespace Tests
             if (device)
             {
                 string[] fields = File.ReadAllText(Path.Combine(bin, "Relay.par")).Trim().Split(';');
-                fields[10] = code;
+                fields[field] = value;
                 string parameters = Path.Combine(Path.GetTempPath(), "relay" + n + ".par");
                 File.WriteAllText(parameters, string.Join(";", fields));
                 Start("mono", "\"" + Path.Combine(bin, "Device.exe") + "\" " + DeviceEnd + " " + parameters + " \"" + Path.Combine(bin, "Relay.events") + "\"");

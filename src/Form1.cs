@@ -221,7 +221,15 @@ namespace CDMR_NEU_Kommunikation
             {
                 CopyParameterFromForm();
 
-                SendParameter();
+                try
+                {
+                    SendParameter();
+                }
+                catch (Exception)
+                {
+                    // The port could not be opened (busy or removed): the port item stays red.
+                    MessageBox.Show("Error while opening COM Port!");
+                }
                 // The send/receive menu is disabled until Timer_Send fires, which blocks
                 // overlapping requests on the one port.
                 senden_empfangenToolStripMenuItem.Enabled = false;
@@ -241,7 +249,15 @@ namespace CDMR_NEU_Kommunikation
             {
                 CopyParameterFromForm();
 
-                ReceiveParameter();
+                try
+                {
+                    ReceiveParameter();
+                }
+                catch (Exception)
+                {
+                    // The port could not be opened (busy or removed): the port item stays red.
+                    MessageBox.Show("Error while opening COM Port!");
+                }
                 senden_empfangenToolStripMenuItem.Enabled = false;
                 Timer_Send.Enabled = true;
             }
@@ -257,7 +273,15 @@ namespace CDMR_NEU_Kommunikation
             ereignisspeicherToolStripMenuItem.PerformClick();
             if (comportToolStripMenuItem.Text.Trim() != "Choose COM Port")
             {
-                ReceiveHistory();
+                try
+                {
+                    ReceiveHistory();
+                }
+                catch (Exception)
+                {
+                    // The port could not be opened (busy or removed): the port item stays red.
+                    MessageBox.Show("Error while opening COM Port!");
+                }
                 senden_empfangenToolStripMenuItem.Enabled = false;
                 Timer_Send.Enabled = true;
             }
@@ -334,11 +358,15 @@ namespace CDMR_NEU_Kommunikation
         private void Timer_Abort_Tick(object sender, EventArgs e)
         {
             // Runs when the reply did not complete in time; "U" is the same code sent for a failed
-            // verify, and the port item is set red.
+            // verify, and the port item is set red. The request is over, so its flags are cleared
+            // and the next reply is not taken for it.
             Schnittstelle.Write("U" + (char)0xd);
             System.Threading.Thread.Sleep(200);
             Hauptform.Invoke((MethodInvoker)(() => comportToolStripMenuItem.BackColor = Color.Red));
             Timer_Abort.Enabled = false;
+            PARAMETER_FLAG = false;
+            HISTORY_FLAG = false;
+            verify = false;
         }
 
         private void Timer_Send_Tick(object sender, EventArgs e)
@@ -349,10 +377,11 @@ namespace CDMR_NEU_Kommunikation
 
         private void InitSchnittstelle()
         {
-            if (Schnittstelle != null)
+            if (Schnittstelle != null && Schnittstelle.IsOpen)
             {
                 // The buffers are cleared and the port closed before reopening, so leftover bytes
-                // from an earlier exchange do not mix into the new reply.
+                // from an earlier exchange do not mix into the new reply. A port whose opening
+                // failed is closed, and a closed port's buffers cannot be cleared.
                 Schnittstelle.DiscardOutBuffer();
                 Schnittstelle.DiscardInBuffer();
                 if (Schnittstelle.IsOpen) { Schnittstelle.Close(); }

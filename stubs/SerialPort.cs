@@ -81,8 +81,10 @@ namespace CDMR_NEU_Kommunikation
             Close();
         }
 
+        /// <summary>As System.IO.Ports' port, a closed one cannot clear its buffers.</summary>
         public void DiscardInBuffer()
         {
+            ThrowIfClosed();
             lock (gate)
             {
                 received.Clear();
@@ -92,6 +94,15 @@ namespace CDMR_NEU_Kommunikation
         public void DiscardOutBuffer()
         {
             // Writes go out at once, so nothing waits to be sent.
+            ThrowIfClosed();
+        }
+
+        private void ThrowIfClosed()
+        {
+            if (stream == null)
+            {
+                throw new InvalidOperationException("The port is closed.");
+            }
         }
 
         public void Write(string text)

@@ -109,28 +109,75 @@ namespace Tests
         }
 
         [Fact]
-        public void NoReplyAbortsWithU()
+        public void PortThatFailedToOpenIsUsedOnceItIsBack()
+        {
+            Ui.With(form =>
+            {
+                using (Dialogs dialogs = new Dialogs(null))
+                {
+                    using (Relay relay = new Relay(46))
+                    {
+                        Ui.Choose(form, relay.Port);
+                    }
+                    Ui.Transfer(form, "parameterEmpfangenToolStripMenuItem");
+                    Assert.Equal(new[] { "Error while opening COM Port!" }, dialogs.Messages);
+                    Assert.Equal(Color.Red, PortColour(form));
+
+                    using (Relay relay = new Relay(46))
+                    {
+                        Ui.Transfer(form, "parameterEmpfangenToolStripMenuItem");
+                        Assert.Single(dialogs.Messages);
+                        Assert.Equal(Color.Green, PortColour(form));
+                        Assert.Equal(255.3m, Ui.Get<NumericUpDown>(form, "num_up_wert").Value);
+                    }
+                }
+            });
+        }
+
+        private static string Read(FileStream device, int count)
+        {
+            byte[] sent = new byte[count];
+            int read = 0;
+            Thread reading = new Thread(() =>
+            {
+                while (read < sent.Length)
+                {
+                    read += device.Read(sent, read, sent.Length - read);
+                }
+            });
+            reading.Start();
+            Assert.True(reading.Join(3000));
+            return System.Text.Encoding.ASCII.GetString(sent);
+        }
+
+        [Fact]
+        public void NoReplyAbortsWithUAndTheNextReplyIsTakenForTheNextRequest()
         {
             using (Relay relay = new Relay(44, device: false))
-            using (FileStream device = new FileStream(relay.DeviceEnd, FileMode.Open, FileAccess.Read))
+            using (FileStream device = new FileStream(relay.DeviceEnd, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (FileStream reply = new FileStream(relay.DeviceEnd, FileMode.Open, FileAccess.Write, FileShare.ReadWrite))
             {
                 Ui.With(form =>
                 {
                     Ui.Choose(form, relay.Port);
-                    Ui.Transfer(form, "parameterEmpfangenToolStripMenuItem");
+                    Ui.Transfer(form, "ereignisspeicherEmpfangenToolStripMenuItem");
                     Assert.Equal(Color.Red, PortColour(form));
-                    byte[] sent = new byte[4];
-                    int count = 0;
-                    Thread reading = new Thread(() =>
+                    Assert.Equal("E\rU\r", Read(device, 4));
+
+                    Thread answering = new Thread(() =>
                     {
-                        while (count < sent.Length)
-                        {
-                            count += device.Read(sent, count, sent.Length - count);
-                        }
+                        byte[] request = new byte[2];
+                        for (int read = 0; read < request.Length; read += device.Read(request, read, request.Length - read)) { }
+                        string package = File.ReadAllText(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Relay.par")).Trim();
+                        byte[] bytes = System.Text.Encoding.ASCII.GetBytes(package + "FIN\r\n");
+                        reply.Write(bytes, 0, bytes.Length);
+                        reply.Flush();
                     });
-                    reading.Start();
-                    Assert.True(reading.Join(3000));
-                    Assert.Equal("P\rU\r", System.Text.Encoding.ASCII.GetString(sent));
+                    answering.Start();
+                    Ui.Transfer(form, "parameterEmpfangenToolStripMenuItem");
+                    Assert.True(answering.Join(3000));
+                    Assert.Equal(Color.Green, PortColour(form));
+                    Assert.Equal(255.3m, Ui.Get<NumericUpDown>(form, "num_up_wert").Value);
                 });
             }
         }

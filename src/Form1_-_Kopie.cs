@@ -279,10 +279,10 @@ namespace CDMR_NEU_Kommunikation
                 gfx.DrawString("........................................................", Schriftart, XBrushes.Black, new XRect(340, 795, 0, 0), fmt);
 
 
-                // The relative path is resolved against the current working directory. If the file
+                // The logo is looked up next to the executable, as the startup file is. If the file
                 // is missing, File.Open throws outside the try block below, and the protocol is
                 // then neither saved nor shown.
-                using (Stream stream = File.Open("CE LOGO.png", FileMode.Open, FileAccess.Read))
+                using (Stream stream = File.Open(AppDomain.CurrentDomain.BaseDirectory + "CE LOGO.png", FileMode.Open, FileAccess.Read))
                 {
                     System.Drawing.Image img = System.Drawing.Image.FromStream(stream);
                     // Converting the size to double and back leaves it unchanged, so the bitmap

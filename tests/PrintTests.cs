@@ -27,6 +27,8 @@ namespace Tests
             string path = NewPath("Parameterisation-test.pdf");
             Ui.With(form =>
             {
+                // The logo lies beside the executable, whichever folder a save dialog left current.
+                Environment.CurrentDirectory = Path.GetTempPath();
                 using (Dialogs dialogs = new Dialogs(path))
                 {
                     Ui.Click(form, "druckenToolStripMenuItem");

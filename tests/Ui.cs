@@ -29,7 +29,6 @@ namespace Tests
 
         private static Form1 Open()
         {
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             Form1 form = new Form1();
             form.Show();
             Pump(() => false, 300);

@@ -23,10 +23,9 @@ namespace CDMR_NEU_Kommunikation
                     Parameter[0] = "1"; // 1 -> 3-wire
                 }
 
-                // The package stores the blocking time in hundredths: 1.5 is rounded to 2 and then
-                // stored as 200. InsertParameterIntoForm divides by 100, so a read-back gives 2,
-                // not 1.5.
-                Parameter[1] = System.Convert.ToString(System.Math.Round(num_sperrzeit.Value) * 100);
+                // The package stores the blocking time in hundredths: 1.5 is stored as 150.
+                // InsertParameterIntoForm divides by 100, so a read-back gives 1.5 again.
+                Parameter[1] = System.Convert.ToString(System.Convert.ToDouble(num_sperrzeit.Value) * 100);
 
                 if (cb_rueckmeldekontakte.Text == "OFF")
                 {

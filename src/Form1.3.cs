@@ -413,8 +413,8 @@ namespace CDMR_NEU_Kommunikation
                         // This branch covers codes below 50 other than 48, 11 and 12. It shows the
                         // frequency in hundredths of Hz and three phase-to-neutral voltages in
                         // tenths of a volt. Example: a frequency of 5000 gives "50,00Hz". The
-                        // thousands digit prints only above 1000.
-                        if (message > 1000) Ereignisspeicher += ((message / 1000) % 10).ToString();
+                        // thousands digit prints from 1000 on.
+                        if (message >= 1000) Ereignisspeicher += ((message / 1000) % 10).ToString();
                         else Ereignisspeicher += " ";
                         Ereignisspeicher += ((message / 100) % 10).ToString();
                         Ereignisspeicher += ",";

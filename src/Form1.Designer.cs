@@ -60,7 +60,7 @@ namespace CDMR_NEU_Kommunikation
             this.panel1.MouseWheel += new MouseEventHandler(this.panel1_MouseWheel);
             this.cb_messung = Auswahl(Dreieck, Stern);
             this.cb_messung.SelectedIndexChanged += new System.EventHandler(this.cb_messung_SelectedIndexChanged);
-            this.num_sperrzeit = Zahl(900, 0);
+            this.num_sperrzeit = Zahl(900, 2);
             this.cb_rueckmeldekontakte = Auswahl("N.C.", "N.O.", "OFF");
             this.cb_sprache = Auswahl("English", "German");
             this.cb_blockade = Auswahl("Off", "Trip", "ConnectNO", "ConnectNC");

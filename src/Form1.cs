@@ -548,7 +548,7 @@ namespace CDMR_NEU_Kommunikation
                             Ereignisspeicher_Loaded = true;
                         }
                         HISTORY_FLAG = false; 
-                        Hauptform.Invoke((MethodInvoker)(() => comportToolStripMenuItem.BackColor = Color.Green));
+                        Hauptform.Invoke((MethodInvoker)(() => comportToolStripMenuItem.BackColor = (buffer.Length == 300*6) ? Color.Green : Color.Red));
                         return;
                     }
                 }

@@ -291,6 +291,8 @@ namespace CDMR_NEU_Kommunikation
                     // The logo is drawn at half its pixel width and height, starting inside the
                     // bottom-left box at (48, 758).
                     gfx.DrawImage(bmp, new System.Drawing.Rectangle(48, 758, (bmp.Width / 2), (bmp.Height / 2)));
+                    bmp.Dispose();
+                    img.Dispose();
                 }
 
                 // A single stop at 18 points lines up the values after the "Tel.:", "Fax.:",

@@ -384,7 +384,7 @@ namespace CDMR_NEU_Kommunikation
                 // failed is closed, and a closed port's buffers cannot be cleared.
                 Schnittstelle.DiscardOutBuffer();
                 Schnittstelle.DiscardInBuffer();
-                if (Schnittstelle.IsOpen) { Schnittstelle.Close(); }
+                Schnittstelle.Close();
             }
             // The port object is created and the OnScan handler attached only once; creating it
             // again would attach a second handler and every chunk would be processed twice.

@@ -20,11 +20,11 @@ namespace CDMR_NEU_Kommunikation
         /// </summary>
         private void druckenToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string Value = "";
+            string Blockade = "";
             if (Parameter_Loaded == true)
             {
-                double t;
-                double q;
+                double y;
+                double Zeilenabstand;
                 float[] tabstops;
                 Pen Strichstärke;
                 XFont Schriftart;
@@ -91,11 +91,11 @@ namespace CDMR_NEU_Kommunikation
                 gfx.DrawLine(Strichstärke, 335, 145, 335, 305);
 
                 //Ausgangsproperty für die untenstehenden Einträge.
-                t = 149;
+                y = 149;
                 // The row pitch is 13.7 points, so rows start at y = 149 and the eleventh
                 // (Blocking) lands at 149 + 10 × 13.7 = 286, still above the FUNCTIONS rule at y =
                 // 305.
-                q = 13.7;
+                Zeilenabstand = 13.7;
 
                 //Schriftart
                 Schriftart = new XFont("Verdana", 10, XFontStyle.Regular);
@@ -106,55 +106,55 @@ namespace CDMR_NEU_Kommunikation
 
                 // Exactly "1" selects Dreieck. Any other value, including an empty or unexpected
                 // string, falls through to Stern.
-                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Mains", "[4-wire/3-wire]", (Parameter[0] == "1" ? Dreieck : Stern)), Schriftart, XBrushes.Black, new XRect(50, t, 0, 0), fmt);
-                t = t + q;
-                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Blocktime", "[0s - 900s]", ((Convert.ToDouble(Parameter[1]) / 100).ToString() + "s")), Schriftart, XBrushes.Black, new XRect(50, t, 0, 0), fmt);
-                t = t + q;
+                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Mains", "[4-wire/3-wire]", (Parameter[0] == "1" ? Dreieck : Stern)), Schriftart, XBrushes.Black, new XRect(50, y, 0, 0), fmt);
+                y = y + Zeilenabstand;
+                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Blocktime", "[0s - 900s]", ((Convert.ToDouble(Parameter[1]) / 100).ToString() + "s")), Schriftart, XBrushes.Black, new XRect(50, y, 0, 0), fmt);
+                y = y + Zeilenabstand;
                 // Only "0" and "1" map to their own labels; every other value is printed as N.O.
-                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Auxiliary Contacts", "[OFF/N.C./N.O.]", (Parameter[2] == "0" ? "OFF" : (Parameter[2] == "1" ? "N.C." : "N.O."))), Schriftart, XBrushes.Black, new XRect(50, t, 0, 0), fmt);
-                t = t + q;
-                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Language", "[GERMAN/ENGLISH]", (Parameter[3] == "0" ? "GERMAN" : "ENGLISH")), Schriftart, XBrushes.Black, new XRect(50, t, 0, 0), fmt);
-                t = t + q;
-                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "fU Logic", "[ON/OFF]", (Parameter[5] == "0" ? "OFF" : "ON")), Schriftart, XBrushes.Black, new XRect(50, t, 0, 0), fmt);
-                t = t + q;
-                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Shortbreak KU", "[ON/OFF]", (Parameter[6] == "0" ? "OFF" : "ON")), Schriftart, XBrushes.Black, new XRect(50, t, 0, 0), fmt);
-                t = t + q;
-                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Isolated Network LL", "[ON/OFF]", (Parameter[7] == "0" ? "OFF" : "ON")), Schriftart, XBrushes.Black, new XRect(50, t, 0, 0), fmt);
-                t = t + q;
-                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Phasesequence", "[ON/OFF]", (Parameter[8] == "0" ? "OFF" : "ON")), Schriftart, XBrushes.Black, new XRect(50, t, 0, 0), fmt);
-                t = t + q;
+                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Auxiliary Contacts", "[OFF/N.C./N.O.]", (Parameter[2] == "0" ? "OFF" : (Parameter[2] == "1" ? "N.C." : "N.O."))), Schriftart, XBrushes.Black, new XRect(50, y, 0, 0), fmt);
+                y = y + Zeilenabstand;
+                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Language", "[GERMAN/ENGLISH]", (Parameter[3] == "0" ? "GERMAN" : "ENGLISH")), Schriftart, XBrushes.Black, new XRect(50, y, 0, 0), fmt);
+                y = y + Zeilenabstand;
+                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "fU Logic", "[ON/OFF]", (Parameter[5] == "0" ? "OFF" : "ON")), Schriftart, XBrushes.Black, new XRect(50, y, 0, 0), fmt);
+                y = y + Zeilenabstand;
+                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Shortbreak KU", "[ON/OFF]", (Parameter[6] == "0" ? "OFF" : "ON")), Schriftart, XBrushes.Black, new XRect(50, y, 0, 0), fmt);
+                y = y + Zeilenabstand;
+                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Isolated Network LL", "[ON/OFF]", (Parameter[7] == "0" ? "OFF" : "ON")), Schriftart, XBrushes.Black, new XRect(50, y, 0, 0), fmt);
+                y = y + Zeilenabstand;
+                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Phasesequence", "[ON/OFF]", (Parameter[8] == "0" ? "OFF" : "ON")), Schriftart, XBrushes.Black, new XRect(50, y, 0, 0), fmt);
+                y = y + Zeilenabstand;
                 // The nominal-voltage label follows the mains type from Parameter[0]. Parameter[9]
                 // == "100" selects the low range in both cases (100V or 57V), and any other value
                 // selects the high range.
                 if (Parameter[0] == "1")
                 {
-                    gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Nominal Voltage 3-w.", "[100V/400V]", (Parameter[9] == "100" ? "100V" : "400V")), Schriftart, XBrushes.Black, new XRect(50, t, 0, 0), fmt);
+                    gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Nominal Voltage 3-w.", "[100V/400V]", (Parameter[9] == "100" ? "100V" : "400V")), Schriftart, XBrushes.Black, new XRect(50, y, 0, 0), fmt);
                 }
                 else
                 {
-                    gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Nominal Voltage 4-w.", "[ 57V/230V]", (Parameter[9] == "100" ? " 57V" : "230V")), Schriftart, XBrushes.Black, new XRect(50, t, 0, 0), fmt);
+                    gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Nominal Voltage 4-w.", "[ 57V/230V]", (Parameter[9] == "100" ? " 57V" : "230V")), Schriftart, XBrushes.Black, new XRect(50, y, 0, 0), fmt);
                 }
-                t = t + q;
-                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Codelock", "[ON/OFF]", (Parameter[10] == "0" ? "OFF" : "ON")), Schriftart, XBrushes.Black, new XRect(50, t, 0, 0), fmt);
-                // A value outside "0"–"3" matches no case, so Value keeps its initial empty string
+                y = y + Zeilenabstand;
+                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Codelock", "[ON/OFF]", (Parameter[10] == "0" ? "OFF" : "ON")), Schriftart, XBrushes.Black, new XRect(50, y, 0, 0), fmt);
+                // A value outside "0"–"3" matches no case, so Blockade keeps its initial empty string
                 // and the Blocking cell is printed blank.
                 switch (Parameter[4])
                 {
                     case "0":
-                        Value = "Off";
+                        Blockade = "Off";
                         break;
                     case "1":
-                        Value = "Trip";
+                        Blockade = "Trip";
                         break;
                     case "2":
-                        Value = "ConnectNO";
+                        Blockade = "ConnectNO";
                         break;
                     case "3":
-                        Value = "ConnectNC";
+                        Blockade = "ConnectNC";
                         break;
                 }
-                t = t + q;
-                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Blocking", "[Off/Trip/Conn.NO/Conn.NC]", Value), Schriftart, XBrushes.Black, new XRect(50, t, 0, 0), fmt);
+                y = y + Zeilenabstand;
+                gfx.DrawString(string.Format("{0}\t{1}\t{2}", "Blocking", "[Off/Trip/Conn.NO/Conn.NC]", Blockade), Schriftart, XBrushes.Black, new XRect(50, y, 0, 0), fmt);
 
                 //Überschrift "FUNCTIONS"
                 Strichstärke = new Pen(System.Drawing.Brushes.Black, 1.4f);//1mm

@@ -23,7 +23,7 @@ namespace CDMR_NEU_Kommunikation
         private string[] Parameter = new string[PARAMETER_MAX];
         private string Parameter_Package = "";
         private string Parameter_Package_NoCode = "";
-        private string Parameter_Verfiy = "";
+        private string Parameter_Verify = "";
         private string[] Par_err;
         private string Serial_Number;
         private string[] Ereignisse = new string[100];
@@ -91,22 +91,22 @@ namespace CDMR_NEU_Kommunikation
                 // Tab stops are widths between columns: 100, 235 and 60 give columns at about 50,
                 // 150, 385 and 445 points from the page edge.
                 float[] stops = { 100f, 235f, 60f };
-                XStringFormat form = new XStringFormat();
-                // form ends up as the shared XStringFormats.Default instance, so the tab stops and
+                XStringFormat fmt = new XStringFormat();
+                // fmt ends up as the shared XStringFormats.Default instance, so the tab stops and
                 // alignment set here also apply to other uses of that default.
-                form = XStringFormats.Default;
-                form.SetTabStops(0, stops);
-                form.Alignment = XStringAlignment.Near;
-                form.LineAlignment = XLineAlignment.BaseLine;
+                fmt = XStringFormats.Default;
+                fmt.SetTabStops(0, stops);
+                fmt.Alignment = XStringAlignment.Near;
+                fmt.LineAlignment = XLineAlignment.BaseLine;
                 gfx.DrawString(String.Format("{0}\t{1}\t{2}\t{3}", "Date:", DateTime.Now.ToString("dd.MM.yyyy"),
-                    "Facility:", ".........................."), font, XBrushes.Black, new XRect(50, 75, 0, 0), form);
+                    "Facility:", ".........................."), font, XBrushes.Black, new XRect(50, 75, 0, 0), fmt);
                 gfx.DrawString(String.Format("{0}\t{1}\t{2}\t{3}", "Time:", DateTime.Now.ToString("HH:mm:ss"),
-                    "Cabinet:", ".........................."), font, XBrushes.Black, new XRect(50, 90, 0, 0), form);
+                    "Cabinet:", ".........................."), font, XBrushes.Black, new XRect(50, 90, 0, 0), fmt);
                 // Without a received serial number (Parameter[70] null) a dotted line is printed
                 // for handwriting.
                 gfx.DrawString(String.Format("{0}\t{1}\t{2}\t{3}", "Serialnumber:",
                     (Parameter[70] == null) ? "................" : Parameter[70], "................", "..........................")
-                    , font, XBrushes.Black, new XRect(50, 105, 0, 0), form);
+                    , font, XBrushes.Black, new XRect(50, 105, 0, 0), fmt);
                 gfx.DrawLine(pen, 45, 120, 549, 120);
                 font = new XFont("Verdana", 13, XFontStyle.Bold);
                 gfx.DrawString("EVENTS", font, XBrushes.Black, new XRect(0, 125, page.Width, 15), XStringFormats.Center);
@@ -114,7 +114,7 @@ namespace CDMR_NEU_Kommunikation
                 font = new XFont("Verdana", 10, XFontStyle.Regular);
                 // Event rows need six tab columns; the header layout is set again for page 2.
                 stops = new float[] { 180f, 35f, 70f, 60f, 50f, 50f };
-                form.SetTabStops(0, stops);
+                fmt.SetTabStops(0, stops);
                 int row = 149;
                 // Page 1 holds events 0 to 49 and page 2 holds 50 to 99, 13 points per row from
                 // y=149 (the last row at 786, inside the frame line at 800). Ereignisse needs at
@@ -122,7 +122,7 @@ namespace CDMR_NEU_Kommunikation
                 for (int i = 0; i < 50; i++)
                 {
                     gfx.DrawString(String.Format("{0}", Ereignisse[i].ToString()), font, XBrushes.Black, new XRect(50, row, 0, 0)
-                        , form);
+                        , fmt);
                     row += 13;
                 }
                 gfx.DrawString("Page 1", font, XBrushes.Black, new XRect(0, 805, page.Width, 15), XStringFormats.Center);
@@ -138,30 +138,30 @@ namespace CDMR_NEU_Kommunikation
                 font = new XFont("Verdana", 10, XFontStyle.Regular);
                 pen = new Pen(Brushes.Black, 1.4F);
                 stops = new float[] { 100f, 235f, 60f };
-                form = new XStringFormat();
-                form = XStringFormats.Default;
-                form.SetTabStops(0, stops);
-                form.Alignment = XStringAlignment.Near;
-                form.LineAlignment = XLineAlignment.BaseLine;
+                fmt = new XStringFormat();
+                fmt = XStringFormats.Default;
+                fmt.SetTabStops(0, stops);
+                fmt.Alignment = XStringAlignment.Near;
+                fmt.LineAlignment = XLineAlignment.BaseLine;
                 gfx.DrawString(String.Format("{0}\t{1}\t{2}\t{3}", "Date:", DateTime.Now.ToString("dd.MM.yyyy"),
-                    "Facility:", ".........................."), font, XBrushes.Black, new XRect(50, 75, 0, 0), form);
+                    "Facility:", ".........................."), font, XBrushes.Black, new XRect(50, 75, 0, 0), fmt);
                 gfx.DrawString(String.Format("{0}\t{1}\t{2}\t{3}", "Time:", DateTime.Now.ToString("HH:mm:ss"),
-                    "Cabinet:", ".........................."), font, XBrushes.Black, new XRect(50, 90, 0, 0), form);
+                    "Cabinet:", ".........................."), font, XBrushes.Black, new XRect(50, 90, 0, 0), fmt);
                 gfx.DrawString(String.Format("{0}\t{1}\t{2}\t{3}", "Serialnumber:",
                     (Parameter[70] == null) ? "................" : Parameter[70], "................", "..........................")
-                    , font, XBrushes.Black, new XRect(50, 105, 0, 0), form);
+                    , font, XBrushes.Black, new XRect(50, 105, 0, 0), fmt);
                 gfx.DrawLine(pen, 45, 120, 549, 120);
                 font = new XFont("Verdana", 13, XFontStyle.Bold);
                 gfx.DrawString("EVENTS", font, XBrushes.Black, new XRect(0, 125, page.Width, 15), XStringFormats.Center);
                 gfx.DrawLine(pen, 45, 145, 549, 145);
                 font = new XFont("Verdana", 10, XFontStyle.Regular);
                 stops = new float[] { 180f, 35f, 70f, 60f, 50f, 50f };
-                form.SetTabStops(0, stops);
+                fmt.SetTabStops(0, stops);
                 row = 149;
                 for (int i = 50; i < 100; i++)
                 {
                     gfx.DrawString(String.Format("{0}", Ereignisse[i].ToString()), font, XBrushes.Black, new XRect(50, row, 0, 0)
-                        , form);
+                        , fmt);
                     row += 13;
                 }
                 gfx.DrawString("Page 2", font, XBrushes.Black, new XRect(0, 805, page.Width, 15), XStringFormats.Center);
@@ -306,7 +306,7 @@ namespace CDMR_NEU_Kommunikation
         private void parametrierungToolStripMenuItem_Click(object sender, EventArgs e)
         {
             ParameterPanel();
-            ResetTooltipColor();
+            ResetMenuItemColor();
             parametrierungToolStripMenuItem.BackColor = Color.Black;
             parametrierungToolStripMenuItem.ForeColor = Color.White;
         }
@@ -314,7 +314,7 @@ namespace CDMR_NEU_Kommunikation
         private void ereignisspeicherToolStripMenuItem_Click(object sender, EventArgs e)
         {
             EreignisPanel();
-            ResetTooltipColor();
+            ResetMenuItemColor();
             ereignisspeicherToolStripMenuItem.BackColor = Color.Black;
             ereignisspeicherToolStripMenuItem.ForeColor = Color.White;
         }
@@ -347,7 +347,7 @@ namespace CDMR_NEU_Kommunikation
             }
         }
 
-        private void ResetTooltipColor()
+        private void ResetMenuItemColor()
         {
             parametrierungToolStripMenuItem.BackColor = Color.FromName("Control");
             parametrierungToolStripMenuItem.ForeColor = Color.Black;
@@ -409,12 +409,12 @@ namespace CDMR_NEU_Kommunikation
             InitSchnittstelle();
             // The package last received from the form is both sent and kept as the reference text
             // for comparing the device's echo in OnScan.
-            Parameter_Verfiy = Parameter_Package;
+            Parameter_Verify = Parameter_Package;
             verify = true;
             reset_array = 1;
             // Parameters are sent as the package followed by "N" and CR; Timer_Abort limits how
             // long a reply can take before the abort code is sent.
-            Schnittstelle.Write(Parameter_Verfiy + "N\r");
+            Schnittstelle.Write(Parameter_Verify + "N\r");
             Timer_Abort.Enabled = true;
             PARAMETER_FLAG = true;
         }
@@ -511,7 +511,7 @@ namespace CDMR_NEU_Kommunikation
                             // Verification compares the whole echoed parameter text with the
                             // package that was sent; "V" is written on an exact match and "U"
                             // otherwise, and the port item turns green or red to match.
-                            if (Parameter_Package == Parameter_Verfiy)
+                            if (Parameter_Package == Parameter_Verify)
                             {
                                 Schnittstelle.Write("V" + (char)0xd);
                                 System.Threading.Thread.Sleep(200);

@@ -52,7 +52,7 @@ namespace Tests
                     Ui.Get<TextBox>(form, "Code").Text = "";
                     Ui.Transfer(form, "parameterSendenToolStripMenuItem");
                     Assert.Equal(Color.Green, PortColour(form));
-                    Assert.Equal("0000", Ui.Get<string>(form, "Parameter_Verfiy").Split(';')[10]);
+                    Assert.Equal("0000", Ui.Get<string>(form, "Parameter_Verify").Split(';')[10]);
 
                     up.Value = 200m;
                     Ui.Transfer(form, "parameterEmpfangenToolStripMenuItem");

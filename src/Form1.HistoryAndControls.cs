@@ -349,9 +349,9 @@ namespace CDMR_NEU_Kommunikation
                                 Ereignisspeicher += " -";
                                 Ereignisse[i] += "-";
                             }
-                            else Ereignisspeicher += "  "; ;
+                            else Ereignisspeicher += "  ";
                         }
-                        else Ereignisspeicher += "  "; ;
+                        else Ereignisspeicher += "  ";
                         if (message >= 100) Ereignisspeicher += ((message / 100) % 10).ToString();
                         else Ereignisspeicher += " ";
                         if (message >= 10) Ereignisspeicher += ((message / 10) % 10).ToString();
@@ -371,9 +371,9 @@ namespace CDMR_NEU_Kommunikation
                                 Ereignisspeicher += " -";
                                 Ereignisse[i] += "-";
                             }
-                            else Ereignisspeicher += "  "; ;
+                            else Ereignisspeicher += "  ";
                         }
-                        else Ereignisspeicher += "  "; ;
+                        else Ereignisspeicher += "  ";
                         if (message >= 100) Ereignisspeicher += ((message / 100) % 10).ToString();
                         else Ereignisspeicher += " ";
                         if (message >= 10) Ereignisspeicher += ((message / 10) % 10).ToString();
@@ -393,9 +393,9 @@ namespace CDMR_NEU_Kommunikation
                                 Ereignisspeicher += " -";
                                 Ereignisse[i] += "-";
                             }
-                            else Ereignisspeicher += "  "; ;
+                            else Ereignisspeicher += "  ";
                         }
-                        else Ereignisspeicher += "  "; ;
+                        else Ereignisspeicher += "  ";
                         if (message >= 100) Ereignisspeicher += ((message / 100) % 10).ToString();
                         else Ereignisspeicher += " ";
                         if (message >= 10) Ereignisspeicher += ((message / 10) % 10).ToString();

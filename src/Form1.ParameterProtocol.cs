@@ -57,11 +57,9 @@ namespace CDMR_NEU_Kommunikation
 
                 //erstellen einer Tabelle.
                 tabstops = new float[3] { 100f, 235f, 60f };
-                XStringFormat fmt = new XStringFormat();
-                // This replaces the freshly created format with XStringFormats.Default, so the
-                // alignment and tab-stop changes below are applied to that shared format object
-                // rather than to a private copy.
-                fmt = XStringFormats.Default;
+                // fmt is the shared XStringFormats.Default, so the alignment and tab-stop changes
+                // below are applied to that shared format object rather than to a private copy.
+                XStringFormat fmt = XStringFormats.Default;
                 // The first tab stop is 100 points from the left edge and each following stop is
                 // an offset from the previous one: 100, 335 and 395 points.
                 fmt.SetTabStops(0, tabstops);
@@ -285,9 +283,8 @@ namespace CDMR_NEU_Kommunikation
                 using (Stream stream = File.Open(AppDomain.CurrentDomain.BaseDirectory + "CE LOGO.png", FileMode.Open, FileAccess.Read))
                 {
                     System.Drawing.Image img = System.Drawing.Image.FromStream(stream);
-                    // Converting the size to double and back leaves it unchanged, so the bitmap
-                    // copy has the same pixel size as the image.
-                    System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(img, new System.Drawing.Size(Convert.ToInt32(Convert.ToDouble(img.Width)), Convert.ToInt32(Convert.ToDouble(img.Height))));
+                    // The bitmap copy has the same pixel size as the image.
+                    System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(img, new System.Drawing.Size(img.Width, img.Height));
                     // The logo is drawn at half its pixel width and height, starting inside the
                     // bottom-left box at (48, 758).
                     gfx.DrawImage(bmp, new System.Drawing.Rectangle(48, 758, (bmp.Width / 2), (bmp.Height / 2)));

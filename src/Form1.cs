@@ -91,10 +91,9 @@ namespace CDMR_NEU_Kommunikation
                 // Tab stops are widths between columns: 100, 235 and 60 give columns at about 50,
                 // 150, 385 and 445 points from the page edge.
                 float[] stops = { 100f, 235f, 60f };
-                XStringFormat fmt = new XStringFormat();
-                // fmt ends up as the shared XStringFormats.Default instance, so the tab stops and
+                // fmt is the shared XStringFormats.Default instance, so the tab stops and
                 // alignment set here also apply to other uses of that default.
-                fmt = XStringFormats.Default;
+                XStringFormat fmt = XStringFormats.Default;
                 fmt.SetTabStops(0, stops);
                 fmt.Alignment = XStringAlignment.Near;
                 fmt.LineAlignment = XLineAlignment.BaseLine;
@@ -121,8 +120,7 @@ namespace CDMR_NEU_Kommunikation
                 // least 100 entries.
                 for (int i = 0; i < 50; i++)
                 {
-                    gfx.DrawString(String.Format("{0}", Ereignisse[i].ToString()), font, XBrushes.Black, new XRect(50, row, 0, 0)
-                        , fmt);
+                    gfx.DrawString(Ereignisse[i], font, XBrushes.Black, new XRect(50, row, 0, 0), fmt);
                     row += 13;
                 }
                 gfx.DrawString("Page 1", font, XBrushes.Black, new XRect(0, 805, page.Width, 15), XStringFormats.Center);
@@ -138,7 +136,6 @@ namespace CDMR_NEU_Kommunikation
                 font = new XFont("Verdana", 10, XFontStyle.Regular);
                 pen = new Pen(Brushes.Black, 1.4F);
                 stops = new float[] { 100f, 235f, 60f };
-                fmt = new XStringFormat();
                 fmt = XStringFormats.Default;
                 fmt.SetTabStops(0, stops);
                 fmt.Alignment = XStringAlignment.Near;
@@ -160,8 +157,7 @@ namespace CDMR_NEU_Kommunikation
                 row = 149;
                 for (int i = 50; i < 100; i++)
                 {
-                    gfx.DrawString(String.Format("{0}", Ereignisse[i].ToString()), font, XBrushes.Black, new XRect(50, row, 0, 0)
-                        , fmt);
+                    gfx.DrawString(Ereignisse[i], font, XBrushes.Black, new XRect(50, row, 0, 0), fmt);
                     row += 13;
                 }
                 gfx.DrawString("Page 2", font, XBrushes.Black, new XRect(0, 805, page.Width, 15), XStringFormats.Center);
@@ -607,11 +603,9 @@ namespace CDMR_NEU_Kommunikation
                 StreamReader sr = new StreamReader(std_filename);
                 Parameter_Package = "";
 
-                int i = 0;
                 while (!sr.EndOfStream)
                 {
                     Parameter_Package += sr.ReadLine();
-                    i++;
                 }
                 sr.Close();
 

@@ -348,10 +348,8 @@ namespace CDMR_NEU_Kommunikation
 
 
 
+        #endregion
     }
-
-
-    #endregion
 
 
 

@@ -59,6 +59,10 @@ namespace CDMR_NEU_Kommunikation
         public void Open()
         {
             stream = new FileStream(PortName, FileMode.Open, FileAccess.ReadWrite);
+            // Mono flushes a FileStream and stops buffering its writes when its handle is first taken:
+            // taken here, before the reader thread starts and before any Write, it can't change a stream
+            // under a running Write.
+            _ = stream.SafeFileHandle;
             new Thread(Read) { IsBackground = true }.Start(stream);
         }
 

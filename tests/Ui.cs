@@ -192,7 +192,14 @@ namespace Tests
         {
             foreach (Process process in processes)
             {
-                process.Kill();
+                try
+                {
+                    process.Kill();
+                }
+                catch (Exception) when (process.HasExited)
+                {
+                    // It ended by itself, as the relay does once socat's end of its line is gone.
+                }
                 process.WaitForExit();
             }
             Unlink();

@@ -410,27 +410,27 @@ namespace CDMR_NEU_Kommunikation
             reset_array = 1;
             // Parameters are sent as the package followed by "N" and CR; Timer_Abort limits how
             // long a reply can take before the abort code is sent.
-            Schnittstelle.Write(Parameter_Verify + "N\r");
             Timer_Abort.Enabled = true;
             PARAMETER_FLAG = true;
+            Schnittstelle.Write(Parameter_Verify + "N\r");
         }
 
         private void ReceiveParameter()
         {
             InitSchnittstelle();
             reset_array = 1;
-            Schnittstelle.Write("P\r");
             Timer_Abort.Enabled = true;
             PARAMETER_FLAG = true;
+            Schnittstelle.Write("P\r");
         }
 
         private void ReceiveHistory()
         {
             InitSchnittstelle();
             reset_array = 1;
-            Schnittstelle.Write("E" + (char)0xd);
             Timer_Abort.Enabled = true;
             HISTORY_FLAG = true;
+            Schnittstelle.Write("E" + (char)0xd);
         }
 
         private void OnScan(object sender, SerialDataReceivedEventArgs args)
